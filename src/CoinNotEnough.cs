@@ -12,13 +12,13 @@ public class CoinNotEnough : BasePopupUI
     public override void show(System.Action hideEvent = null)
     {
         base.show(hideEvent);
-        Facade.Instance.SendNotification(Notifications.GAMEUI_UPDATE_CARPLATFORM_STATE, false);
+        Facade.Instance.SendNotification(Notifications.UPDATE_CAR_PLATFORM, false);
     }
 
     public override void hide()
     {
         base.hide();
-        Facade.Instance.SendNotification(Notifications.GAMEUI_UPDATE_CARPLATFORM_STATE, true);
+        Facade.Instance.SendNotification(Notifications.UPDATE_CAR_PLATFORM, true);
     }
 
     public void onClick()

@@ -89,7 +89,7 @@ public class GameOverDlg : BasePopupUI
                 Application.OpenURL(UnityFacade.instance().getMoreUrl());
                 break;
             case "Continue":
-                Facade.Instance.SendNotification(Notifications.GAMEUI_BACK_SELECTUI);
+                Facade.Instance.SendNotification(Notifications.SHOW_SELECT_CAR);
                 break;
         }
     }

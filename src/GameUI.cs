@@ -54,7 +54,7 @@ public class GameUI : MonoBehaviour
 	void Start () 
 	{
 		Facade.Instance.RegisterMediator(new GameUIMediator());
-		Facade.Instance.SendNotification((int)NotiConst.Noti.GameUIInit);
+		Facade.Instance.SendNotification(Notifications.GAME_UI_INIT);
 
 		init(false);
 	}
@@ -76,7 +76,7 @@ public class GameUI : MonoBehaviour
 				leftPressed = false;
 				rightPressed = false;
 				PlayerCar.instance.endBrake();
-				Facade.Instance.SendNotification((int)NotiConst.Noti.GamePause);
+				Facade.Instance.SendNotification(Notifications.SHOW_PAUSE_DLG);
 				return;
 			}
 		}
@@ -90,7 +90,7 @@ public class GameUI : MonoBehaviour
 
 			PlayerCar.instance.endBrake();
 			AudioPlayer.instance.stopLastSounds();
-			if (PlayerData.controlMode == (byte)Global.ControlMode.Button)
+			if (PlayerData.controlMode == (byte)Global.ControlMode.BUTTON)
 			{
 				AudioPlayer.instance.playSound(Global.GameSound.AccelerationHigh.ToString());
 			}
@@ -106,7 +106,7 @@ public class GameUI : MonoBehaviour
 	public void init(bool revive)
 	{
 		Game.instance.init(revive);
-		Facade.Instance.SendNotification((int)NotiConst.Noti.GameUIInit);
+		Facade.Instance.SendNotification(Notifications.GAME_UI_INIT);
 
 		AudioPlayer.instance.updateMusicState(PlayerData.musicOn);
 		AudioPlayer.instance.updateSoundState(PlayerData.soundOn);
@@ -136,7 +136,7 @@ public class GameUI : MonoBehaviour
 			updateLife(maxLife);
 		}
 
-		if (PlayerData.controlMode == (byte)Global.ControlMode.Button)
+		if (PlayerData.controlMode == (byte)Global.ControlMode.BUTTON)
 		{
 			trans.Find("Button").gameObject.SetActive(true);
 			trans.Find("Gravity").gameObject.SetActive(false);
@@ -170,7 +170,7 @@ public class GameUI : MonoBehaviour
 		{
 			case "PauseBtn":
 			{
-				Facade.Instance.SendNotification((int)NotiConst.Noti.GamePause);
+				Facade.Instance.SendNotification(Notifications.SHOW_PAUSE_DLG);
 				break;
 			}
 			case "ViewBtn":

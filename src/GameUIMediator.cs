@@ -32,12 +32,12 @@ public class GameUIMediator : Mediator
     public override IList<int> ListNotificationInterests()
     {
         List<int> interests = new List<int>();
-        interests.Add(Notifications.GAMEUI_GO_MAINUI);
-        interests.Add(Notifications.GAMEUI_SHOW_PAUSE);
-        interests.Add(Notifications.GAMEUI_SHOW_GAMEOVER);
-        interests.Add(Notifications.GAMEUI_BACK_SELECTUI);
-        interests.Add(Notifications.GAMEUI_SHOW_LOADING);
-        interests.Add(Notifications.GAMEUI_HIDE_LOADING);
+        interests.Add(Notifications.SHOW_MAIN_MENU);
+        interests.Add(Notifications.SHOW_PAUSE_DLG);
+        interests.Add(Notifications.SHOW_GAMEOVER_DLG);
+        interests.Add(Notifications.SHOW_SELECT_CAR);
+        interests.Add(Notifications.SHOW_LOADING);
+        interests.Add(Notifications.HIDE_LOADING);
 
         return interests;
     }
@@ -49,32 +49,32 @@ public class GameUIMediator : Mediator
         System.Action action = notification.Action;
         switch (name)
         {
-            case Notifications.GAMEUI_BACK_SELECTUI:
-            case Notifications.GAMEUI_GO_MAINUI:
+            case Notifications.SHOW_SELECT_CAR:
+            case Notifications.SHOW_MAIN_MENU:
                 {
-                    showSelectCar = name == Notifications.GAMEUI_GO_MAINUI ? false : true;
+                    showSelectCar = name == Notifications.SHOW_MAIN_MENU ? false : true;
                     loading.show();
                     PlayerData.save();
                     Facade.Instance.RemoveMediator(MediatorName);
                     Application.LoadLevel("MainMenu");
                 }
                 break;
-            case Notifications.GAMEUI_SHOW_PAUSE:
+            case Notifications.SHOW_PAUSE_DLG:
                 {
                     pause.show();
                     break;
                 }
-            case Notifications.GAMEUI_SHOW_GAMEOVER:
+            case Notifications.SHOW_GAMEOVER_DLG:
                 {
                     gameOver.show();
                     break;
                 }
-            case Notifications.GAMEUI_SHOW_LOADING:
+            case Notifications.SHOW_LOADING:
                 {
                     loading.show();
                     break;
                 }
-            case Notifications.GAMEUI_HIDE_LOADING:
+            case Notifications.HIDE_LOADING:
                 {
                     loading.hide();
                     break;

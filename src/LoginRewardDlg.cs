@@ -14,7 +14,7 @@ public class LoginRewardDlg : BasePopupUI
     public override void show(System.Action hideEvent = null)
     {
         base.show(hideEvent);
-        Facade.Instance.SendNotification(Notifications.GAMEUI_UPDATE_CARPLATFORM_STATE, false);
+        Facade.Instance.SendNotification(Notifications.UPDATE_CAR_PLATFORM, false);
 
         Transform trans = transform;
         Transform item = null;
@@ -47,7 +47,7 @@ public class LoginRewardDlg : BasePopupUI
     public override void hide()
     {
         base.hide();
-        Facade.Instance.SendNotification(Notifications.GAMEUI_UPDATE_CARPLATFORM_STATE, true);
+        Facade.Instance.SendNotification(Notifications.UPDATE_CAR_PLATFORM, true);
     }
 
     public void onClick()
@@ -69,7 +69,7 @@ public class LoginRewardDlg : BasePopupUI
                 {
                     PlayerData.updateCoin(Global.LOGIN_REWARD_COIN[day - 1] + VALUE_OFFSET);
                     PlayerData.updateLoginReward(true);
-                    Facade.Instance.SendNotification(Notifications.UI_PLAYER_UPDATE_DATA);
+                    Facade.Instance.SendNotification(Notifications.UPDATE_SELECT_CAR_COIN_LABEL);
                 }
                 break;
         }

@@ -40,13 +40,13 @@ public class MainMenu : BaseUI
         switch (UIEventTrigger.current.name)
         {
             case "StartGame":
-                Facade.Instance.SendNotification(Notifications.GAMEUI_BACK_SELECTUI);
+                Facade.Instance.SendNotification(Notifications.SHOW_SELECT_CAR);
                 break;
             case "CareerBtn":
-                Facade.Instance.SendNotification(Notifications.GAMEUI_SHOW_CAREER);
+                Facade.Instance.SendNotification(Notifications.SHOW_CAREER_DLG);
                 break;
             case "SettingBtn":
-                Facade.Instance.SendNotification(Notifications.UI_MAINUI_SETTING);
+                Facade.Instance.SendNotification(Notifications.SHOW_SETTING);
                 break;
         }
     }

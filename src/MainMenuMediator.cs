@@ -38,28 +38,30 @@ public class MainMenuMediator : Mediator
 
         if (GameUIMediator.showSelectCar)
         {
-            SendNotification(Notifications.GAMEUI_BACK_SELECTUI);
+            SendNotification(Notifications.SHOW_SELECT_CAR);
+            SendNotification(Notifications.SHOW_RATE_DLG);
         }
         else
         {
-            SendNotification(Notifications.GAMEUI_GO_MAINUI);
+            SendNotification(Notifications.SHOW_MAIN_MENU);
+            if (PlayerData.hasLoginReward) SendNotification(Notifications.SHOW_LOGIN_REWARD);
         }
     }
 
     public override IList<int> ListNotificationInterests()
     {
         List<int> interests = new List<int>();
-        interests.Add(Notifications.GAMEUI_SHOW_CAREER);
-        interests.Add(Notifications.UI_COIN_NOTENOUGH);
-        interests.Add(Notifications.GAMEUI_SHOW_LOGINREWARD);
-        interests.Add(Notifications.GAMEUI_GO_MAINUI);
-        interests.Add(Notifications.GAMEUI_LOADING_END);
-        interests.Add(Notifications.GAMEUI_LOADING_START);
-        interests.Add(Notifications.GAMEUI_BACK_SELECTUI);
-        interests.Add(Notifications.UI_MAINUI_SETTING);
-        interests.Add(Notifications.GAMEUI_UPDATE_CARPLATFORM_STATE);
-        interests.Add(Notifications.UI_PLAYER_UPDATE_DATA);
-        interests.Add(Notifications.GAMEUI_RESTART_GAME);
+        interests.Add(Notifications.SHOW_CAREER_DLG);
+        interests.Add(Notifications.SHOW_COIN_NOT_ENOUGH);
+        interests.Add(Notifications.SHOW_LOGIN_REWARD);
+        interests.Add(Notifications.SHOW_MAIN_MENU);
+        interests.Add(Notifications.SHOW_RATE_DLG);
+        interests.Add(Notifications.SHOW_REWARD_DLG);
+        interests.Add(Notifications.SHOW_SELECT_CAR);
+        interests.Add(Notifications.SHOW_SETTING);
+        interests.Add(Notifications.UPDATE_CAR_PLATFORM);
+        interests.Add(Notifications.UPDATE_SELECT_CAR_COIN_LABEL);
+        interests.Add(Notifications.ENTER_GAME);
         return interests;
     }
 
@@ -70,56 +72,56 @@ public class MainMenuMediator : Mediator
         System.Action action = notification.Action;
         switch (name)
         {
-            case Notifications.GAMEUI_SHOW_CAREER:
+            case Notifications.SHOW_CAREER_DLG:
                 {
                     careerDlg.show();
                     break;
                 }
-            case Notifications.UI_COIN_NOTENOUGH:
+            case Notifications.SHOW_COIN_NOT_ENOUGH:
                 {
                     coinNotEnough.show();
                     break;
                 }
-            case Notifications.GAMEUI_SHOW_LOGINREWARD:
+            case Notifications.SHOW_LOGIN_REWARD:
                 {
                     dailyTask.show();
                     break;
                 }
-            case Notifications.GAMEUI_GO_MAINUI:
+            case Notifications.SHOW_MAIN_MENU:
                 {
                     menuUi.showMainMenu();
                     break;
                 }
-            case Notifications.GAMEUI_LOADING_END:
+            case Notifications.SHOW_RATE_DLG:
                 {
                     rateDlg.show();
                     break;
                 }
-            case Notifications.GAMEUI_LOADING_START:
+            case Notifications.SHOW_REWARD_DLG:
                 {
                     break;
                 }
-            case Notifications.GAMEUI_BACK_SELECTUI:
+            case Notifications.SHOW_SELECT_CAR:
                 {
                     menuUi.showSelectCar();
                     break;
                 }
-            case Notifications.UI_MAINUI_SETTING:
+            case Notifications.SHOW_SETTING:
                 {
                     setting.show();
                     break;
                 }
-            case Notifications.GAMEUI_UPDATE_CARPLATFORM_STATE:
+            case Notifications.UPDATE_CAR_PLATFORM:
                 {
                     menuUi.updateCarPlatformState((bool)body);
                     break;
                 }
-            case Notifications.UI_PLAYER_UPDATE_DATA:
+            case Notifications.UPDATE_SELECT_CAR_COIN_LABEL:
                 {
                     menuUi.updateCoinLabel();
                     break;
                 }
-            case Notifications.GAMEUI_RESTART_GAME:
+            case Notifications.ENTER_GAME:
                 {
                     PlayerData.save();
                     Facade.Instance.RemoveMediator(MediatorName);

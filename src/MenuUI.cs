@@ -40,7 +40,7 @@ public class MenuUI : MonoBehaviour
         if (coin > 0)
         {
             PlayerData.updateCoin(coin);
-            Facade.Instance.SendNotification(Notifications.UI_PLAYER_UPDATE_DATA);
+            Facade.Instance.SendNotification(Notifications.UPDATE_SELECT_CAR_COIN_LABEL);
         }
     }
 

@@ -21,4 +21,5 @@ public class Notifications {
 	public const int SHOW_PAUSE_DLG = 12;
 	public const int SHOW_GAMEOVER_DLG = 13;
 	public const int SHOW_LOADING = 14;
+	public const int GAME_UI_INIT = 15;
 }

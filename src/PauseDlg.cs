@@ -30,7 +30,7 @@ public class PauseDlg : BasePopupUI
         switch (UIEventTrigger.current.name)
         {
             case "Main":
-                Facade.Instance.SendNotification(Notifications.GAMEUI_BACK_SELECTUI);
+                Facade.Instance.SendNotification(Notifications.SHOW_SELECT_CAR);
                 break;
             case "Restart":
                 hide();

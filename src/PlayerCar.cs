@@ -141,7 +141,7 @@ public class PlayerCar : Car {
 		}
 
 		// play different acc sound by control mode
-		if (PlayerData.controlMode == Global.ControlMode.TOUCH) {
+		if (PlayerData.controlMode == Global.ControlMode.BUTTON) {
 			AudioPlayer.instance.playSound(Global.GameSound.AccelerationHigh.ToString());
 		} else {
 			AudioPlayer.instance.playSound(Global.GameSound.AccelerationLow.ToString());
@@ -223,7 +223,7 @@ public class PlayerCar : Car {
 					generateTrial(trialBackLeft);
 					generateTrial(trialBackRight);
 				} else {
-					if (PlayerData.controlMode == Global.ControlMode.TOUCH) {
+					if (PlayerData.controlMode == Global.ControlMode.BUTTON) {
 						if (GameUI.leftPressed) {
 							generateTrial(trialBackLeft);
 						} else if (GameUI.rightPressed) {
@@ -383,7 +383,7 @@ public class PlayerCar : Car {
 		Go.to(Game.instance.getTrans(), 1f, new GoTweenConfig().position(oldPos)).setOnCompleteHandler(
 			delegate(AbstractGoTween c) {
 				dying = false;
-				((INotifier)Facade.Instance).SendNotification((int)NotiEvent.GAME_OVER);
+				((INotifier)Facade.Instance).SendNotification(Notifications.SHOW_GAMEOVER_DLG);
 			}
 		);
 	}

@@ -182,10 +182,10 @@ public sealed class PlayerData
 				sceneUnlocked[ii] = false;
 		}
 		
-		loginDay = PlayerPrefs.GetInt(LOGIN_DAY, SALT - 1);
-		// loginDay - SALT runs from -1 to 4. At 5 or more the cycle restarts at SALT - 1.
+		loginDay = PlayerPrefs.GetInt(LOGIN_DAY, SALT + 1);
+		// loginDay - SALT runs from 1 to 4. At 5 or more the cycle restarts at SALT + 1.
 		if (loginDay - SALT > 4) {
-			loginDay = SALT - 1;
+			loginDay = SALT + 1;
 		}
 		
 		//check log in reward
@@ -196,7 +196,7 @@ public sealed class PlayerData
 
 		if (lastLogInDate.Equals("firstLogin")) {
 			hasLoginReward = true;
-			loginDay = SALT - 1;	//day 1
+			loginDay = SALT + 1;	//day 1
 		}
 		else {
 			hasLoginReward = false;

@@ -1,0 +1,9 @@
+namespace IceEngine.Interfaces
+{
+	public interface INotification
+	{
+		int Name { get; }
+		object Body { get; }
+		System.Action Action { get; }
+	}
+}
