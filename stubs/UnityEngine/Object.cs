@@ -241,7 +241,7 @@ namespace UnityEngine
 		{
 			T c = new T();
 			attach(c);
-			if (activeInHierarchy)
+			if (inScene && !Engine.loading && activeInHierarchy)
 			{
 				c.awake();
 			}
