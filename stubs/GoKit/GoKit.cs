@@ -85,22 +85,21 @@ public class GoTweenConfig
 
 	public GoTweenConfig scale(Vector3 endValue)
 	{
-		properties.Add(target =>
-		{
-			Transform t = (Transform)target;
-			Vector3 start = t.localScale;
-			return p => t.localScale = start + (endValue - start) * p;
-		});
-		return this;
+		return vectorProp(t => t.localScale, (t, v) => t.localScale = v, endValue);
 	}
 
 	public GoTweenConfig position(Vector3 endValue)
 	{
+		return vectorProp(t => t.position, (t, v) => t.position = v, endValue);
+	}
+
+	private GoTweenConfig vectorProp(Func<Transform, Vector3> get, Action<Transform, Vector3> set, Vector3 endValue)
+	{
 		properties.Add(target =>
 		{
 			Transform t = (Transform)target;
-			Vector3 start = t.position;
-			return p => t.position = start + (endValue - start) * p;
+			Vector3 start = get(t);
+			return p => set(t, start + (endValue - start) * p);
 		});
 		return this;
 	}
