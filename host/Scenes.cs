@@ -153,7 +153,7 @@ static class Scenes
 		{
 			Transform day = obj("Day" + i, login).transform;
 			button("GetBtn", day);
-			add<UISprite>("GotIcon", day);
+			add<UISprite>("GotIcon", day, false);
 		}
 		button("Close", login);
 		buttons(popup<CoinNotEnough>("CoinNotEnough", anchor), "NoBtn", "YesBtn");

@@ -44,11 +44,17 @@ static class Play
 	{
 		prefsPath = Path.GetTempFileName();
 		File.Delete(prefsPath);
-		restart();
+		run();
 	}
 
-	/// A new run of the program on the same saved progress.
+	/// A new run of the program on the same saved progress, saved as the program saves it when it ends.
 	internal static void restart()
+	{
+		PlayerPrefs.Save();
+		run();
+	}
+
+	static void run()
 	{
 		foreach (KeyValuePair<FieldInfo, object> pair in statics)
 		{
@@ -61,17 +67,17 @@ static class Play
 		Host.start(prefsPath);
 	}
 
-	static void run(string line)
+	static void command(string line)
 	{
 		Assert.Null(Host.command(line));
 	}
 
-	internal static void click(string name) { run("click " + name); }
-	internal static void press(string name) { run("press " + name); }
-	internal static void release() { run("release"); }
-	internal static void key(string name) { run("key " + name); }
-	internal static void tilt(float x) { run("tilt " + x.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-	internal static void wait(float seconds) { run("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+	internal static void click(string name) { command("click " + name); }
+	internal static void press(string name) { command("press " + name); }
+	internal static void release() { command("release"); }
+	internal static void key(string name) { command("key " + name); }
+	internal static void tilt(float x) { command("tilt " + x.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+	internal static void wait(float seconds) { command("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 
 	/// The object at that path from the scene's root ("/PopupUI/Camera/Anchor/RateDlg"), active or not.
 	internal static GameObject find(string path)
