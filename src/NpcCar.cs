@@ -35,7 +35,7 @@ public class NpcCar : Car
 		}
 		else
 		{
-			trans.Translate(moveSpeed * Global.VECTOR_BACK * Time.fixedDeltaTime);
+			trans.Translate(moveSpeed * Global.VECTOR_BACK * Time.fixedDeltaTime, Space.World);
 		}
 
 		Vector3 pos = trans.position;
