@@ -95,6 +95,8 @@ static class Host
 	/// The active button of that name, topmost first; its handler is the nearest script above it that has one.
 	static string trigger(string name, string handler)
 	{
+		// Input reaches the scripts within a frame, after the Start of what a level load brought.
+		Engine.runStarts();
 		for (int i = Engine.objects.Count - 1; i >= 0; i--)
 		{
 			GameObject go = Engine.objects[i];

@@ -145,7 +145,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void runStarts()
+		internal static void runStarts()
 		{
 			bool again = true;
 			while (again)
