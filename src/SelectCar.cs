@@ -48,9 +48,7 @@ public class SelectCar : BaseUI
                 curGameMode = Global.GameMode.Time;
                 break;
             default:
-                int n;
-                if (!int.TryParse(name.Substring(name.Length - 1), out n))
-                    break;
+                int n = int.Parse(name.Substring(name.Length - 1));
                 int car = PlayerData.curCarIdx;
                 if (name.StartsWith("Car"))
                 {

@@ -61,13 +61,13 @@ namespace UnityEngine
 
 	public enum PlayMode
 	{
-		StopSameLayer,
-		StopAll
+		StopSameLayer
 	}
 
 	public class Animation : Behaviour
 	{
-		string playing;
+		/// The clip playing, or null.
+		internal string playing;
 
 		public void Stop()
 		{
@@ -79,16 +79,10 @@ namespace UnityEngine
 			playing = animation;
 			return true;
 		}
-
-		public bool IsPlaying(string name)
-		{
-			return playing == name;
-		}
 	}
 
 	public enum AudioRolloffMode
 	{
-		Logarithmic,
 		Linear
 	}
 

@@ -170,11 +170,6 @@ namespace UnityEngine
 			t = Mathf.Clamp01(t);
 			return new Color(c1.r + (c2.r - c1.r) * t, c1.g + (c2.g - c1.g) * t, c1.b + (c2.b - c1.b) * t, c1.a + (c2.a - c1.a) * t);
 		}
-
-		public override string ToString()
-		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F2}, {1:F2}, {2:F2}, {3:F2})", r, g, b, a);
-		}
 	}
 
 	public struct Rect

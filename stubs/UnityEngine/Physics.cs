@@ -7,7 +7,6 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0,
 		FreezePositionY = 4,
 		FreezeRotation = 112,
 		FreezeAll = 126
