@@ -62,7 +62,7 @@ namespace UnityEngine
 			sweep();
 			touching.Clear();
 			sceneName = name;
-			List<GameObject> before = new List<GameObject>(objects);
+			int kept = objects.Count;
 			loading = true;
 			try
 			{
@@ -72,9 +72,9 @@ namespace UnityEngine
 			{
 				loading = false;
 			}
-			foreach (GameObject go in objects.ToArray())
+			foreach (GameObject go in objects.GetRange(kept, objects.Count - kept))
 			{
-				if (!before.Contains(go) && ReferenceEquals(go.transform.parentTrans, null))
+				if (ReferenceEquals(go.transform.parentTrans, null))
 				{
 					go.awakeTree();
 				}
@@ -212,9 +212,10 @@ namespace UnityEngine
 			if (!ReferenceEquals(body, null) && !body.destroyed && body.gameObject.activeInHierarchy)
 			{
 				Collision collision = new Collision(other.transform);
-				foreach (MonoBehaviour mb in body.gameObject.GetComponentsInChildren<MonoBehaviour>())
+				foreach (Component c in body.gameObject.components.ToArray())
 				{
-					if (ReferenceEquals(mb.gameObject, body.gameObject) && mb.enabled && !mb.destroyed)
+					MonoBehaviour mb = c as MonoBehaviour;
+					if (!ReferenceEquals(mb, null) && mb.enabled && !mb.destroyed)
 					{
 						MethodInfo method = message(mb.GetType(), "OnCollisionEnter");
 						if (method != null)
