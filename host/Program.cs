@@ -133,6 +133,8 @@ static class Host
 	/// The screen: the scene, the UI as a tree, the audio playing, the GUI text and the other objects.
 	internal static string show()
 	{
+		// The first screen after a level load is drawn after the loaded scene's Start.
+		Engine.runStarts();
 		StringBuilder sb = new StringBuilder();
 		sb.Append("scene: " + Engine.sceneName + "\n");
 		List<string> music = new List<string>(), sounds = new List<string>();

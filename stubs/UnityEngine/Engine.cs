@@ -49,7 +49,7 @@ namespace UnityEngine
 			Input.endFrame();
 		}
 
-		/// Destroys the objects not kept by DontDestroyOnLoad, builds the scene and awakens it.
+		/// Destroys the objects not kept by DontDestroyOnLoad, forgets what the GUI drew, builds the scene and awakens it.
 		internal static void loadScene(string name)
 		{
 			foreach (GameObject go in objects.ToArray())
@@ -61,6 +61,7 @@ namespace UnityEngine
 			}
 			sweep();
 			touching.Clear();
+			GUI.drawn.Clear();
 			sceneName = name;
 			int kept = objects.Count;
 			loading = true;
