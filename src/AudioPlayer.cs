@@ -148,13 +148,13 @@ public class AudioPlayer : MonoBehaviour {
 		int length = sounds.Count;
 		
 		for (int i = 0; i < length; i++) {
-			soundNames.Add(sounds[i].clip.name);
+			soundNames.Add(null != sounds[i].clip ? sounds[i].clip.name : null);
 		}
 
 		length = musics.Count;
 		
 		for (int i = 0; i < length; i++) {
-			musicNames.Add(musics[i].clip.name);
+			musicNames.Add(null != musics[i].clip ? musics[i].clip.name : null);
 		}
 	}
 

@@ -36,7 +36,7 @@ public class CareerDlg : BasePopupUI {
 			hide();
 			break;
 		case "GetBtn":
-			int idx = int.Parse(btnName.Substring(btnName.Length - 1));
+			int idx = int.Parse(UIEventTrigger.current.transform.parent.name.Substring("Item".Length));
 
 			switch (idx) {
 			case 0:

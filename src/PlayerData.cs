@@ -102,6 +102,14 @@ public sealed class PlayerData
 		// Load life count
 		life = PlayerPrefs.GetInt(LIFE, 1);
 
+		// Load the bought cars, colours and decals, which the updateBuy functions write back whole
+		for (int ii = 0; ii < carUnlocked_old.Length; ++ii)
+			carUnlocked_old[ii] = PlayerPrefs.GetInt(GAME_BUYEDCAR + ii, carUnlocked_old[ii]);
+		for (int ii = 0; ii < colorUnlocked_old.Length; ++ii)
+			colorUnlocked_old[ii] = PlayerPrefs.GetInt(BUY_COLOR + ii, colorUnlocked_old[ii]);
+		for (int ii = 0; ii < decalsUnlocked_old.Length; ++ii)
+			decalsUnlocked_old[ii] = PlayerPrefs.GetInt(BUY_DECALS + ii, decalsUnlocked_old[ii]);
+
 		// 0 = player use the car originally
 		updateCarUnlocked(0, true);
 
@@ -190,8 +198,8 @@ public sealed class PlayerData
 		
 		//check log in reward
 		DateTime today = DateTime.Today;
-		// The date is written by updateLoginReward with DateTime.Today.ToString() and read back
-		// with DateTime.Parse. Both use the current culture.
+		// The date is written by updateLoginReward in the sortable form ("s"), which DateTime.Parse
+		// reads in every culture. A date stored in the culture's own form reads back in that culture.
 		string lastLogInDate = PlayerPrefs.GetString(LOGIN_DATE, "firstLogin");
 
 		if (lastLogInDate.Equals("firstLogin")) {
@@ -466,7 +474,7 @@ public sealed class PlayerData
 		if (getted) {
 			loginDay++;
 			PlayerPrefs.SetInt (LOGIN_DAY, loginDay);
-			PlayerPrefs.SetString (LOGIN_DATE, DateTime.Today.ToString());
+			PlayerPrefs.SetString (LOGIN_DATE, DateTime.Today.ToString("s"));
 		}
 	}
 }

@@ -2,6 +2,7 @@
 // those parts carry.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using IceEngine.Interfaces;
 using IceEngine.Patterns;
 using UnityEngine;
@@ -44,8 +45,8 @@ static class Menu
 		Play.wait(0.5f);
 	}
 
-	/// An AudioPlayer of its own, with sounds s0 to s6 and musics m0 and m1.
-	internal static AudioPlayer audio()
+	/// An AudioPlayer of its own, with sounds s0 to s6 and musics m0 and m1; noClip's sound entry has no clip.
+	internal static AudioPlayer audio(int noClip = -1)
 	{
 		GameObject go = new GameObject("TestAudio");
 		go.SetActive(false);
@@ -53,6 +54,10 @@ static class Menu
 		AudioPlayer player = go.AddComponent<AudioPlayer>();
 		player.sounds = sets("s", 7, false);
 		player.musics = sets("m", 2, true);
+		if (noClip >= 0)
+		{
+			player.sounds[noClip].clip = null;
+		}
 		go.SetActive(true);
 		return player;
 	}
@@ -137,6 +142,8 @@ public class MenuTests
 	[Fact]
 	public void J2_LoginRewardGivesTheDueDay()
 	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Play.start();
 		Assert.True(Play.shown(Menu.Login));
 		Assert.Equal("Get - - -", Menu.days());
@@ -148,6 +155,10 @@ public class MenuTests
 		Assert.Equal(100, Menu.coins());
 		Assert.Equal("100", Play.label(Menu.CoinLabel));
 		Assert.False(PlayerData.hasLoginReward);
+		CultureInfo.CurrentCulture = new CultureInfo("en-US");
+		Play.restart();
+		CultureInfo.CurrentCulture = culture;
+		Assert.False(Play.shown(Menu.Login));
 	}
 
 	[Fact]
@@ -166,6 +177,8 @@ public class MenuTests
 		}
 		Play.click("SettingBtn");
 		Assert.False(Play.shown(Anchor + "SettingDlg"));
+		Play.find(Anchor + "CareerDlg/DragPanel/Grid/Item12/GetBtn").SetActive(true);
+		Play.click("GetBtn");
 		Play.click("Close");
 		Play.wait(0.5f);
 		Assert.False(Play.shown(Anchor + "CareerDlg"));
@@ -282,7 +295,7 @@ public class MenuTests
 	public void J15_AudioPlayerPlaysStopsAndSetsVolumes()
 	{
 		Play.start();
-		AudioPlayer a = Menu.audio();
+		AudioPlayer a = Menu.audio(0);
 		a.playSound("s1");
 		a.playSound(2);
 		Assert.True(Play.playing("s1") && Play.playing("s2"));
@@ -455,7 +468,7 @@ public class MenuTestsOfRules
 	/// A new run whose last login reward was day `day - 1`, claimed `daysAgo` days ago.
 	static void lastLogin(int day, int daysAgo)
 	{
-		PlayerPrefs.SetString(".loginDate", DateTime.Today.AddDays(-daysAgo).ToString());
+		PlayerPrefs.SetString(".loginDate", DateTime.Today.AddDays(-daysAgo).ToString("s"));
 		PlayerPrefs.SetInt(".loginDay", PlayerData.SALT + day);
 		Play.restart();
 	}
