@@ -185,7 +185,7 @@ public class Game : MonoBehaviour
 			Debug.LogError("catched, scene is null " + sceneName);
 		}
 
-		retScene = (Scene)GameObject.Instantiate(scenePrefabs[sceneName]);
+		retScene = GameObject.Instantiate(scenePrefabs[sceneName]);
 		retScene.name = sceneName;
 
 		retScene.gameObject.SetActive(true);
@@ -298,7 +298,7 @@ public class Game : MonoBehaviour
 			Debug.LogError("catched, npc car is null " + carName);
 		}
 
-		npcCar = (NpcCar)GameObject.Instantiate(npcCarPrefabs[carName]);
+		npcCar = GameObject.Instantiate(npcCarPrefabs[carName]);
 		npcCar.name = carName;
 
 		npcCar.gameObject.SetActive(true);
@@ -448,7 +448,7 @@ public class Game : MonoBehaviour
 			Debug.LogError("catched, get trans is null " + transName);
 		}
 
-		retTrans = (Transform)GameObject.Instantiate(transPrefabs[transName]);
+		retTrans = GameObject.Instantiate(transPrefabs[transName]);
 		retTrans.name = transName;
 
 		retTrans.gameObject.SetActive(true);

@@ -90,7 +90,7 @@ public class GameUI : MonoBehaviour
 
 			PlayerCar.instance.endBrake();
 			AudioPlayer.instance.stopLastSounds();
-			if (PlayerData.controlMode == (byte)Global.ControlMode.BUTTON)
+			if (PlayerData.controlMode == Global.ControlMode.BUTTON)
 			{
 				AudioPlayer.instance.playSound(Global.GameSound.AccelerationHigh.ToString());
 			}
@@ -136,7 +136,7 @@ public class GameUI : MonoBehaviour
 			updateLife(maxLife);
 		}
 
-		if (PlayerData.controlMode == (byte)Global.ControlMode.BUTTON)
+		if (PlayerData.controlMode == Global.ControlMode.BUTTON)
 		{
 			trans.Find("Button").gameObject.SetActive(true);
 			trans.Find("Gravity").gameObject.SetActive(false);

@@ -68,7 +68,7 @@ public class NpcCar : Car
 						if (moveDir == NpcDir.Forward)
 						{
 							AudioPlayer.instance.playSound(Global.GameSound.LowCrash.ToString());
-							((PlayerCar)beColCar).flashCar(0); 
+							beColCar.flashCar(0); 
 							beColCar.brake(moveSpeed - 1);
 							flashCar(0);
 							DelayInvoke.delayDo(()=>{Game.instance.recycleNpcCar(this);}, 1f);
@@ -76,13 +76,13 @@ public class NpcCar : Car
 						else
 						{
 							AudioPlayer.instance.playSound(Global.GameSound.HardCrash.ToString());
-							((PlayerCar)beColCar).flashCar(-1); 
+							beColCar.flashCar(-1); 
 						}
 					}
 					else
 					{
 						AudioPlayer.instance.playSound(Global.GameSound.HardCrash.ToString());
-						((PlayerCar)beColCar).flashCar(-1); 
+						beColCar.flashCar(-1); 
 					}
 				}
 				else if (beColCar is NpcCar)

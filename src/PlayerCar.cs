@@ -383,7 +383,7 @@ public class PlayerCar : Car {
 		Go.to(Game.instance.getTrans(), 1f, new GoTweenConfig().position(oldPos)).setOnCompleteHandler(
 			delegate(AbstractGoTween c) {
 				dying = false;
-				((INotifier)Facade.Instance).SendNotification(Notifications.SHOW_GAMEOVER_DLG);
+				Facade.Instance.SendNotification(Notifications.SHOW_GAMEOVER_DLG);
 			}
 		);
 	}

@@ -118,7 +118,7 @@ public sealed class PlayerData
 		musicOn = PlayerPrefs.GetInt(MUSIC_ON, 1) > 0? true : false;
 
 		// Sensitivity is stored as a whole percent, so the default 50 loads as 0.5.
-		sensitivity = (float)(PlayerPrefs.GetInt(SENSITIVITY, 50)) * 0.01f;
+		sensitivity = PlayerPrefs.GetInt(SENSITIVITY, 50) * 0.01f;
 
 		// A stored value other than 0 or 1 leaves the field at its current value.
 		switch (PlayerPrefs.GetInt(GAS_MODE, 0)) {
