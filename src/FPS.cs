@@ -18,7 +18,7 @@ public class FPS : MonoBehaviour
 	// The updateInterval variable configures the interval the display
 	// is updated.
 
-	private const int MEM_OR_NEWBYTE = 1024*1024;
+	private const int BYTES_PER_MB = 1024*1024;
 	// How often should the number be updated?
 	public float updateInterval = 0.5f;
 
@@ -66,7 +66,7 @@ public class FPS : MonoBehaviour
 			float fr = accum/(frames);
 			string format = fr.ToString("F2");
 			// Integer division truncates to whole megabytes; 1.9 MB of heap shows as 1MB.
-			format += " / " + (Profiler.usedHeapSize/MEM_OR_NEWBYTE) +"MB";
+			format += " / " + (Profiler.usedHeapSize/BYTES_PER_MB) +"MB";
 			s = format;
 			
 			timeleft = updateInterval;

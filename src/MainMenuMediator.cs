@@ -8,7 +8,7 @@ public class MainMenuMediator : Mediator
 {
     private MenuUI menuUi;
 
-    private LoginRewardDlg dailyTask;
+    private LoginRewardDlg loginRewardDlg;
     private CoinNotEnough coinNotEnough;
     private RateDlg rateDlg;
     private GameOverDlg rewardDlg;
@@ -24,13 +24,13 @@ public class MainMenuMediator : Mediator
     {
         Transform anchor = GameObject.Find("/PopupUI/Camera/Anchor").transform;
 
-        dailyTask = anchor.Find("LoginRewardDlg").GetComponent<LoginRewardDlg>();
+        loginRewardDlg = anchor.Find("LoginRewardDlg").GetComponent<LoginRewardDlg>();
         coinNotEnough = anchor.Find("CoinNotEnough").GetComponent<CoinNotEnough>();
         rateDlg = anchor.Find("RateDlg").GetComponent<RateDlg>();
         setting = anchor.Find("SettingDlg").GetComponent<SettingDlg>();
         careerDlg = anchor.Find("CareerDlg").GetComponent<CareerDlg>();
 
-        dailyTask.hide();
+        loginRewardDlg.hide();
         coinNotEnough.hide();
         rateDlg.hide();
         setting.hide();
@@ -84,7 +84,7 @@ public class MainMenuMediator : Mediator
                 }
             case Notifications.SHOW_LOGIN_REWARD:
                 {
-                    dailyTask.show();
+                    loginRewardDlg.show();
                     break;
                 }
             case Notifications.SHOW_MAIN_MENU:

@@ -116,12 +116,12 @@ public class NpcCar : Car
 		pos.x = 3.25f * roadId + 1.625f * (roadId > 0 ? -1 : 1);
 		trans.position = pos;
 
-		Vector3 eluer = Global.VECTOR_ZERO;
+		Vector3 euler = Global.VECTOR_ZERO;
 		if (dir == NpcDir.Back)
 		{
-			eluer.y = 180;
+			euler.y = 180;
 		}
-		trans.eulerAngles = eluer;
+		trans.eulerAngles = euler;
 
 		roadIdx = roadId;
 		initSpeed = speed;

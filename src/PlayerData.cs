@@ -16,7 +16,7 @@ public sealed class PlayerData
 	private const string SOUND_ON = "soundOn";
 	private const string MUSIC_ON = "musicOn";
 	public const string LIFE = "Life";			
-	public const string COLOENUM = "ColorNum";
+	public const string COLORNUM = "ColorNum";
 	public const string DECALSNUM = "DecalsNum";
 	public const string HIGH_SCORE = "HighScore";
 
@@ -307,7 +307,7 @@ public sealed class PlayerData
 
 	public static void updateColorNum(int num){
 		colorNum = num;
-		PlayerPrefs.SetInt (COLOENUM, colorNum);
+		PlayerPrefs.SetInt (COLORNUM, colorNum);
 		save ();
 	}
 	
