@@ -1,4 +1,4 @@
-// The driving scene (J7 to J14) and the car and scoring rules, played through Play's fixture.
+// The driving scene and the car and scoring rules, played through Play's fixture.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -104,7 +104,7 @@ static class Road
 public class DriveTests
 {
 	[Fact]
-	public void J7_TheRunStartsWithTheSavedCarAndTrafficAfterThreeSeconds()
+	public void TheRunStartsWithTheSavedCarAndTrafficAfterThreeSeconds()
 	{
 		Play.start();
 		Road.menu(800, "Car1", "Color3", "Decal2");
@@ -141,7 +141,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void J8_ButtonModeSpeedsUpBrakesAndSteersWithinTheRoad()
+	public void ButtonModeSpeedsUpBrakesAndSteersWithinTheRoad()
 	{
 		Play.start();
 		PlayerData.updateControlMode(Global.ControlMode.BUTTON);
@@ -186,7 +186,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void J8_GyroModeAcceleratesBrakesCoastsAndTilts()
+	public void GyroModeAcceleratesBrakesCoastsAndTilts()
 	{
 		Play.start();
 		Play.drive();
@@ -220,7 +220,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void J9_TrafficDrivesInItsLanesBrakesBehindASlowerCarAndGoes()
+	public void TrafficDrivesInItsLanesBrakesBehindASlowerCarAndGoes()
 	{
 		Play.start();
 		Road.enter(0, "TwoWay");
@@ -267,7 +267,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void J10_CrashesFlashOrCostALifeAndTheWallsSlowAndShake()
+	public void CrashesFlashOrCostALifeAndTheWallsSlowAndShake()
 	{
 		Play.start();
 		Play.drive();
@@ -316,7 +316,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void J11_GameOverShowsTheRunAddsItsCoinsAndKeepsTheBestScore()
+	public void GameOverShowsTheRunAddsItsCoinsAndKeepsTheBestScore()
 	{
 		Play.start();
 		Road.enter(500, "Car1", "TwoWay");
@@ -360,7 +360,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void J12_PauseStopsTheGameAndItsMusicThenContinuesRestartsOrLeaves()
+	public void PauseStopsTheGameAndItsMusicThenContinuesRestartsOrLeaves()
 	{
 		Play.start();
 		Play.drive();
@@ -387,7 +387,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void J13_ViewBtnSwitchesBetweenTheChaseAndTheDriversView()
+	public void ViewBtnSwitchesBetweenTheChaseAndTheDriversView()
 	{
 		Play.start();
 		Play.drive();
@@ -402,7 +402,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void J14_FpsCounterAndTheBlinkingHighSpeedSign()
+	public void FpsCounterAndTheBlinkingHighSpeedSign()
 	{
 		Play.start();
 		PlayerData.updateControlMode(Global.ControlMode.BUTTON);

@@ -1,5 +1,4 @@
-// The menu scene's jobs (J1-J6) and the parts they rest on (J15-J20), then the rules of issue 5 that the menu and
-// those parts carry.
+// The menu scene and the parts it rests on, then the rules that the menu and those parts carry.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -118,7 +117,7 @@ public class MenuTests
 	const string Anchor = Menu.Anchor;
 
 	[Fact]
-	public void J1_MenuStartLoadsProgressAndShowsTheMainMenu()
+	public void MenuStartLoadsProgressAndShowsTheMainMenu()
 	{
 		Play.start();
 		PlayerData.updateCoin(70);
@@ -140,7 +139,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J2_LoginRewardGivesTheDueDay()
+	public void LoginRewardGivesTheDueDay()
 	{
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
@@ -162,7 +161,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_MainMenuOpensItsScreensAndQuits()
+	public void MainMenuOpensItsScreensAndQuits()
 	{
 		Play.start();
 		Play.click("StartGame");
@@ -205,7 +204,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J4_SettingsSwitchAndHoldAfterARestart()
+	public void SettingsSwitchAndHoldAfterARestart()
 	{
 		Play.start();
 		Menu.closeLogin();
@@ -232,7 +231,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J5_SelectCarChoosesModeCarColourDecalAndStarts()
+	public void SelectCarChoosesModeCarColourDecalAndStarts()
 	{
 		Play.start();
 		PlayerData.updateCoin(300);
@@ -272,7 +271,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J6_RateDialogOpensOnTheReturnFromAGame()
+	public void RateDialogOpensOnTheReturnFromAGame()
 	{
 		Play.start();
 		Play.drive();
@@ -292,7 +291,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J15_AudioPlayerPlaysStopsAndSetsVolumes()
+	public void AudioPlayerPlaysStopsAndSetsVolumes()
 	{
 		Play.start();
 		AudioPlayer a = Menu.audio(0);
@@ -325,7 +324,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J16_PlayerDataComesBackOnTheNextStart()
+	public void PlayerDataComesBackOnTheNextStart()
 	{
 		Play.start();
 		SelectCar.curGameMode = Global.GameMode.Time;
@@ -354,7 +353,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J17_DelayInvokeRunsAfterTheDelayInGameTime()
+	public void DelayInvokeRunsAfterTheDelayInGameTime()
 	{
 		Play.start();
 		int ran = 0;
@@ -366,7 +365,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J18_PopupsBounceInAndShrinkOut()
+	public void PopupsBounceInAndShrinkOut()
 	{
 		Play.start();
 		Menu.closeLogin();
@@ -401,7 +400,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J19_PlaceTargetWithMouseMovesToTheSurfaceUnderThePointer()
+	public void PlaceTargetWithMouseMovesToTheSurfaceUnderThePointer()
 	{
 		Play.start();
 		GameObject cam = new GameObject("TestCamera");
@@ -430,7 +429,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J20_NotificationsReachTheMediatorsThatListen()
+	public void NotificationsReachTheMediatorsThatListen()
 	{
 		Play.start();
 		Menu.closeLogin();
